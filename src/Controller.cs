@@ -136,6 +136,7 @@ public class Controller : MonoBehaviour
 	private static void FinishLoad()
 	{		
 		loaded = true;
+		main.OnIterstitialClose();
 	}
 
 	private IEnumerator CheckExtra()
