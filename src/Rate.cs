@@ -103,6 +103,6 @@ public class Rate : MonoBehaviour {
         //call createChooser method of activity class
         AndroidJavaObject jChooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, "Please give us feedback via Gmail to improve this game. Thank you for your support!");
         currentActivity.Call("startActivity", jChooser);
-        gameObject.SetActive(false);
+        GetComponent<PopupRate>().isDisable = true;
     }
 }
