@@ -65,6 +65,18 @@ public static class Scenes
         return gameObject;
     }
 
+    /// <summary>a popup, inactive until the game shows it: a background, and content with a text and a button</summary>
+    static GameObject MakePopup<T>(string name, Transform parent, string text, string button, System.Func<T, UnityAction> onClick) where T : Popup
+    {
+        T popup = Make(name, parent).AddComponent<T>();
+        popup.rImage = Make("Background", popup.transform).AddComponent<RawImage>();
+        popup.content = Make("Content", popup.transform);
+        Label("Text", text, popup.content.transform, 0f, 100f);
+        Press(button, popup.content.transform, onClick(popup), 0f, -150f);
+        popup.gameObject.SetActive(false);
+        return popup.gameObject;
+    }
+
     static void MakeCamera()
     {
         Make("Main Camera", null).AddComponent<Camera>().orthographicSize = 5f;
@@ -300,20 +312,7 @@ public static class Scenes
         win.gameObject.SetActive(false);
         game.popupWin = win.gameObject;
 
-        PopupFail fail = Make("PopupFail", canvas).AddComponent<PopupFail>();
-        fail.rImage = Make("Background", fail.transform).AddComponent<RawImage>();
-        fail.content = Make("Content", fail.transform);
-        Label("Text", "Fail", fail.content.transform, 0f, 100f);
-        Press("Retry", fail.content.transform, fail.OnClick, 0f, -150f);
-        fail.gameObject.SetActive(false);
-        game.popupFail = fail.gameObject;
-
-        PopupInvite invite = Make("PopupInvite", canvas).AddComponent<PopupInvite>();
-        invite.rImage = Make("Background", invite.transform).AddComponent<RawImage>();
-        invite.content = Make("Content", invite.transform);
-        Label("Text", "No hints left", invite.content.transform, 0f, 100f);
-        Press("Shop", invite.content.transform, invite.ButtonShop, 0f, -150f);
-        invite.gameObject.SetActive(false);
-        game.popupInviteShop = invite.gameObject;
+        game.popupFail = MakePopup<PopupFail>("PopupFail", canvas, "Fail", "Retry", fail => fail.OnClick);
+        game.popupInviteShop = MakePopup<PopupInvite>("PopupInvite", canvas, "No hints left", "Shop", invite => invite.ButtonShop);
     }
 }
