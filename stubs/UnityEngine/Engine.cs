@@ -302,6 +302,15 @@ namespace UnityEngine
         /// <summary>the object and its children stop: their coroutines end, OnEnable comes again on activation</summary>
         internal static void Disable(GameObject gameObject)
         {
+            ForgetEnable(gameObject);
+            foreach (Routine routine in routines)
+            {
+                routine.done |= !routine.owner.gameObject.activeInHierarchy;
+            }
+        }
+
+        static void ForgetEnable(GameObject gameObject)
+        {
             foreach (Component component in gameObject.components)
             {
                 if (component is MonoBehaviour behaviour)
@@ -311,11 +320,7 @@ namespace UnityEngine
             }
             foreach (Transform child in gameObject.transform.children)
             {
-                Disable(child.gameObject);
-            }
-            foreach (Routine routine in routines)
-            {
-                routine.done |= !routine.owner.gameObject.activeInHierarchy;
+                ForgetEnable(child.gameObject);
             }
         }
 
