@@ -16,7 +16,7 @@ public class LevelController : MonoBehaviour
 		GameObject gameObject = null;
 		Object @object = null;
 		byte level;
-		byte maps = 80;
+		byte maps;
 		for (level = 1; level < 9; level++)
 		{
 			@object = Resources.Load("Maps/Level " + level + "/map1") as TextAsset;
@@ -24,6 +24,7 @@ public class LevelController : MonoBehaviour
 			{
 				break;
 			}
+			maps = 50;
 			@object = Resources.Load("Maps/Level " + level + "/map50") as TextAsset;
 			if (@object == null)
 			{

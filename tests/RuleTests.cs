@@ -1,4 +1,6 @@
 // The rules the jobs rest on, where a fault would hide.
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -81,6 +83,19 @@ public class RuleTests
         Assert.Contains("\"0/3\"", player.Do("click Nomal"));
         player.Do("key Escape");
         Assert.Contains("\"0/2\"", player.Do("click Hard"));
+        string hard = Path.Combine(AppContext.BaseDirectory, "Resources", "Maps", "Level 3");
+        File.Copy(Path.Combine(hard, "map1.bytes"), Path.Combine(hard, "map3.bytes"));
+        File.Copy(Path.Combine(hard, "map2.bytes"), Path.Combine(hard, "map4.bytes"));
+        try
+        {
+            player.Do("key Escape");
+            Assert.Contains("\"0/4\"", player.Do("click Hard"));
+        }
+        finally
+        {
+            File.Delete(Path.Combine(hard, "map3.bytes"));
+            File.Delete(Path.Combine(hard, "map4.bytes"));
+        }
     }
 
     [Fact]
