@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -37,28 +36,28 @@ public class Controller : MonoBehaviour
 
 	public GameObject popupRate;
 
-	private Vector3 screenHalfSize = new Vector3((float)Screen.width / 2f, (float)Screen.height / 2f, 0f);
+	private Vector3 screenHalfSize = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
 
 	public static float startTime;
 
 	private void Start()
 	{
-		if ((bool)main)
+		if (main)
 		{
 			if (main != this)
 			{
-				UnityEngine.Object.Destroy(base.gameObject);
+				Destroy(gameObject);
 			}
 		}
 		else
 		{
 			main = this;
 			IAP = GetComponent<Purchaser>();
-			UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+			DontDestroyOnLoad(gameObject);
 			StartCoroutine(CheckExtra());
 			CheckCurrentLoad(needer: true);
 			spriteAds = Resources.LoadAll<Sprite>("MyGame");
-			scalePicker = Camera.main.orthographicSize * 2f / (float)Screen.height;
+			scalePicker = Camera.main.orthographicSize * 2f / Screen.height;
 			audios = GetComponents<AudioSource>();
 			StartCoroutine(CheckTimeIntertitial());
 		}
@@ -77,13 +76,13 @@ public class Controller : MonoBehaviour
 		picker = (Input.mousePosition - screenHalfSize) * scalePicker;
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
-			if ((bool)popupRate)
+			if (popupRate)
 			{
 				popupRate.GetComponentInChildren<PopupRate>().isDisable = true;
 			}
 			else
 			{
-				UnityEngine.Object.Destroy(canvasShop);
+				Destroy(canvasShop);
 			}
 		}
 	}
@@ -148,7 +147,7 @@ public class Controller : MonoBehaviour
 
 	private IEnumerator CheckTimeIntertitial()
 	{
-		while ((bool)this)
+		while (this)
 		{
 			yield return new WaitForSeconds(60f);
 			GameController.showInter = true;

@@ -14,7 +14,7 @@ public class Loading : MonoBehaviour
 		Destroy(main);
 		main = this;
 		StartCoroutine(WaitForGameLoading());
-		DontDestroyOnLoad(base.gameObject);
+		DontDestroyOnLoad(gameObject);
 		SceneManager.LoadScene("Home");
 	}
 
@@ -25,7 +25,7 @@ public class Loading : MonoBehaviour
 	private IEnumerator WaitForGameLoading()
 	{
 		byte processWait = 0;
-		while ((bool)this)
+		while (this)
 		{
 			yield return new WaitForSeconds(0.75f);
 			if (processWait < 2)

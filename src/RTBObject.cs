@@ -61,7 +61,7 @@ public class RTBObject : MonoBehaviour
 		}
 		if (isStatic)
 		{
-			Object.Destroy(GetComponent<BoxCollider2D>());
+			Destroy(GetComponent<BoxCollider2D>());
 			if (top && left && !right && !bottom)
 			{
 				if (bulb)
@@ -299,7 +299,7 @@ public class RTBObject : MonoBehaviour
 			picking = this;
 			GameController.picker = (Input.mousePosition - GameController.screenHalfSize) * GameController.scalePicker;
 			GameController.main.hintIsOn = false;
-			GameController.horizontal = (GameController.vertical = false);
+			GameController.horizontal = GameController.vertical = false;
 			GameController.mouseBeginPosition = GameController.picker;
 			GameController.rtbObjectBeginPosition = transform.localPosition;
 		}
@@ -308,8 +308,8 @@ public class RTBObject : MonoBehaviour
 	public IEnumerator EffectAppear(Vector3 position, float scale, float timeBegin, bool isLast)
 	{
 		transform.localPosition = position;
-		Vector2 vector = (transform.localScale = new Vector2(scale * 0f, scale * 0f));
-		Vector2 currentScale = vector;
+		Vector2 currentScale = Vector2.zero;
+		transform.localScale = currentScale;
 		yield return new WaitForSeconds(timeBegin);
 		while (currentScale.x < scale)
 		{
@@ -318,7 +318,7 @@ public class RTBObject : MonoBehaviour
 			currentScale.y = currentScale.x;
 			if (currentScale.x > scale)
 			{
-				currentScale.x = (currentScale.y = scale);
+				currentScale.x = currentScale.y = scale;
 			}
 			transform.localScale = currentScale;
 		}

@@ -19,14 +19,14 @@ public class Slider : MonoBehaviour
 
 	private void Start()
 	{
-		currentWithRootPositionY = base.transform.localPosition.y;
+		currentWithRootPositionY = transform.localPosition.y;
 		if (!isActive)
 		{
 			isActive = this;
 			StartCoroutine(SlideRoot());
 		}
-		position = base.transform.localPosition;
-		scale = base.transform.localScale;
+		position = transform.localPosition;
+		scale = transform.localScale;
 	}
 
 	private void Update()
@@ -35,23 +35,23 @@ public class Slider : MonoBehaviour
 		if (position.y < 284f)
 		{
 			scale.y = 1f;
-			base.transform.localScale = scale;
-			base.transform.localPosition = position;
+			transform.localScale = scale;
+			transform.localPosition = position;
 			return;
 		}
 		sf = 476f - position.y;
 		if (sf > 0f)
 		{
 			scale.y = sf / 192f;
-			base.transform.localScale = scale;
+			transform.localScale = scale;
 		}
 		else
 		{
 			scale.y = 0f;
-			base.transform.localScale = scale;
+			transform.localScale = scale;
 		}
 		position.y = 284f + 96f * (1f - scale.y);
-		base.transform.localPosition = position;
+		transform.localPosition = position;
 	}
 
 	private IEnumerator SlideRoot()
@@ -61,7 +61,7 @@ public class Slider : MonoBehaviour
 		float firstRootY = 0f;
 		float targetY = 0f;
 		bool first = true;
-		while ((bool)this)
+		while (this)
 		{
 			if (Input.GetMouseButton(0))
 			{
