@@ -13,37 +13,37 @@ public class LevelController : MonoBehaviour
 	private void Start()
 	{
 		main = this;
-		GameObject gameObject = null;
-		Object @object = null;
+		GameObject levelObject = null;
+		Object mapFile = null;
 		byte level;
 		byte maps;
 		for (level = 1; level < 9; level++)
 		{
-			@object = Resources.Load("Maps/Level " + level + "/map1") as TextAsset;
-			if (@object == null)
+			mapFile = Resources.Load("Maps/Level " + level + "/map1") as TextAsset;
+			if (mapFile == null)
 			{
 				break;
 			}
 			maps = 50;
-			@object = Resources.Load("Maps/Level " + level + "/map50") as TextAsset;
-			if (@object == null)
+			mapFile = Resources.Load("Maps/Level " + level + "/map50") as TextAsset;
+			if (mapFile == null)
 			{
-				while (@object == null)
+				while (mapFile == null)
 				{
-					@object = (Resources.Load("Maps/Level " + level + "/map" + (maps = (byte)(maps - 1))) as TextAsset);
+					mapFile = Resources.Load("Maps/Level " + level + "/map" + --maps) as TextAsset;
 				}
 			}
 			else
 			{
-				while (@object != null)
+				while (mapFile != null)
 				{
-					@object = (Resources.Load("Maps/Level " + level + "/map" + (maps = (byte)(maps + 1))) as TextAsset);
+					mapFile = Resources.Load("Maps/Level " + level + "/map" + ++maps) as TextAsset;
 				}
-				maps = (byte)(maps - 1);
+				maps--;
 			}
-			gameObject = Object.Instantiate(levelPrefab, base.gameObject.transform);
-			gameObject.transform.localPosition = new Vector2(0f, 284 - (level - 1) * 215);
-			gameObject.GetComponent<Level>().OnStart(level, maps);
+			levelObject = Instantiate(levelPrefab, transform);
+			levelObject.transform.localPosition = new Vector2(0f, 284 - (level - 1) * 215);
+			levelObject.GetComponent<Level>().OnStart(level, maps);
 		}
 	}
 
