@@ -312,7 +312,7 @@ public class GameController : MonoBehaviour
                                     //kiểm tra xem có thể di chuyển lên trên hay không
                                     //và ô tiếp theo có hay không để di chuyển
                                     if (RTBObject.picking.x + 1 < length
-                                        && !matrix[RTBObject.picking.x + 1, (int)RTBObject.picking.y])
+                                        && !matrix[RTBObject.picking.x + 1, RTBObject.picking.y])
                                     {
                                         //cho biết nó đang di chuyển theo phương ngang
                                         horizontal = true;
@@ -344,7 +344,7 @@ public class GameController : MonoBehaviour
                                 if ((deltaPicker > distanceBegin && !vertical) || vertical)
                                 {
                                     if (RTBObject.picking.y + 1 < length
-                                        && !matrix[(int)RTBObject.picking.x, RTBObject.picking.y + 1])
+                                        && !matrix[RTBObject.picking.x, RTBObject.picking.y + 1])
                                     {
                                         vertical = true;
                                         spacePosition.y = rtbObjectBeginPosition.y + deltaPicker;
@@ -373,7 +373,7 @@ public class GameController : MonoBehaviour
                             if ((deltaPicker > distanceBegin && !horizontal) || horizontal)
                             {
                                 if (RTBObject.picking.x + 1 < length
-                                    && !matrix[RTBObject.picking.x + 1, (int)RTBObject.picking.y])
+                                    && !matrix[RTBObject.picking.x + 1, RTBObject.picking.y])
                                 {
                                     horizontal = true;
                                     spacePosition.x = rtbObjectBeginPosition.x + deltaPicker;
@@ -401,7 +401,7 @@ public class GameController : MonoBehaviour
                             if ((-deltaPicker > distanceBegin && !vertical) || vertical)
                             {
                                 if (RTBObject.picking.y > 0
-                                    && !matrix[(int)RTBObject.picking.x, RTBObject.picking.y - 1])
+                                    && !matrix[RTBObject.picking.x, RTBObject.picking.y - 1])
                                 {
                                     vertical = true;
                                     spacePosition.y = rtbObjectBeginPosition.y + deltaPicker;
@@ -432,7 +432,7 @@ public class GameController : MonoBehaviour
                                 if ((-deltaPicker > distanceBegin && !horizontal) || horizontal)
                                 {
                                     if (RTBObject.picking.x > 0
-                                        && !matrix[RTBObject.picking.x - 1, (int)RTBObject.picking.y])
+                                        && !matrix[RTBObject.picking.x - 1, RTBObject.picking.y])
                                     {
                                         horizontal = true;
                                         spacePosition.x = rtbObjectBeginPosition.x + deltaPicker;
@@ -458,7 +458,7 @@ public class GameController : MonoBehaviour
                                 if ((deltaPicker > distanceBegin && !vertical) || vertical)
                                 {
                                     if (RTBObject.picking.y + 1 < length
-                                        && !matrix[(int)RTBObject.picking.x, RTBObject.picking.y + 1])
+                                        && !matrix[RTBObject.picking.x, RTBObject.picking.y + 1])
                                     {
                                         vertical = true;
                                         spacePosition.y = rtbObjectBeginPosition.y + deltaPicker;
@@ -486,7 +486,7 @@ public class GameController : MonoBehaviour
                             if (-deltaPicker > distanceBegin && !horizontal || horizontal)
                             {
                                 if (RTBObject.picking.x > 0
-                                    && !matrix[RTBObject.picking.x - 1, (int)RTBObject.picking.y])
+                                    && !matrix[RTBObject.picking.x - 1, RTBObject.picking.y])
                                 {
                                     horizontal = true;
                                     spacePosition.x = rtbObjectBeginPosition.x + deltaPicker;
@@ -512,7 +512,7 @@ public class GameController : MonoBehaviour
                             if ((-deltaPicker > distanceBegin && !vertical) || vertical)
                             {
                                 if (RTBObject.picking.y > 0
-                                    && !matrix[(int)RTBObject.picking.x, RTBObject.picking.y - 1])
+                                    && !matrix[RTBObject.picking.x, RTBObject.picking.y - 1])
                                 {
                                     vertical = true;
                                     spacePosition.y = rtbObjectBeginPosition.y + deltaPicker;
@@ -554,8 +554,8 @@ public class GameController : MonoBehaviour
                                 spacePosition.x = rtbObjectBeginPosition.x + distance;
                                 spacePosition.z = RTBObject.picking.y;
                                 RTBObject.picking.transform.localPosition = spacePosition;
-                                matrix[RTBObject.picking.x + 1, (int)RTBObject.picking.y] = matrix[RTBObject.picking.x, (int)RTBObject.picking.y];
-                                matrix[RTBObject.picking.x, (int)RTBObject.picking.y] = null;
+                                matrix[RTBObject.picking.x + 1, RTBObject.picking.y] = matrix[RTBObject.picking.x, RTBObject.picking.y];
+                                matrix[RTBObject.picking.x, RTBObject.picking.y] = null;
                                 RTBObject.picking.x++;
                                 if (!undo)
                                 {
@@ -603,8 +603,8 @@ public class GameController : MonoBehaviour
                                 spacePosition.x = rtbObjectBeginPosition.x - distance;
                                 spacePosition.z = RTBObject.picking.y;
                                 RTBObject.picking.transform.localPosition = spacePosition;
-                                matrix[RTBObject.picking.x - 1, (int)RTBObject.picking.y] = matrix[RTBObject.picking.x, (int)RTBObject.picking.y];
-                                matrix[RTBObject.picking.x, (int)RTBObject.picking.y] = null;
+                                matrix[RTBObject.picking.x - 1, RTBObject.picking.y] = matrix[RTBObject.picking.x, RTBObject.picking.y];
+                                matrix[RTBObject.picking.x, RTBObject.picking.y] = null;
                                 RTBObject.picking.x--;
                                 if (!undo)
                                 {
@@ -656,8 +656,8 @@ public class GameController : MonoBehaviour
                                 spacePosition.y = rtbObjectBeginPosition.y + distance;
                                 spacePosition.z = RTBObject.picking.y;
                                 RTBObject.picking.transform.localPosition = spacePosition;
-                                matrix[RTBObject.picking.x, RTBObject.picking.y + 1] = matrix[RTBObject.picking.x, (int)RTBObject.picking.y];
-                                matrix[RTBObject.picking.x, (int)RTBObject.picking.y] = null;
+                                matrix[RTBObject.picking.x, RTBObject.picking.y + 1] = matrix[RTBObject.picking.x, RTBObject.picking.y];
+                                matrix[RTBObject.picking.x, RTBObject.picking.y] = null;
                                 RTBObject.picking.y++;
                                 RTBObject.picking.transform.Translate(0, 0, 1);
                                 if (!undo)
@@ -707,8 +707,8 @@ public class GameController : MonoBehaviour
                                 spacePosition.y = rtbObjectBeginPosition.y - distance;
                                 spacePosition.z = RTBObject.picking.y;
                                 RTBObject.picking.transform.localPosition = spacePosition;
-                                matrix[RTBObject.picking.x, RTBObject.picking.y - 1] = matrix[RTBObject.picking.x, (int)RTBObject.picking.y];
-                                matrix[RTBObject.picking.x, (int)RTBObject.picking.y] = null;
+                                matrix[RTBObject.picking.x, RTBObject.picking.y - 1] = matrix[RTBObject.picking.x, RTBObject.picking.y];
+                                matrix[RTBObject.picking.x, RTBObject.picking.y] = null;
                                 RTBObject.picking.y--;
                                 RTBObject.picking.transform.Translate(0, 0, -1);
                                 if (!undo)
@@ -1453,7 +1453,7 @@ public class GameController : MonoBehaviour
         PlayerPrefs.SetString("lvdmk" + Level.value, sb.ToString());
 
         //turn on interface win
-        textProcessComplete.text = (int)(((float)(sb.Length - 1) / (float)Stage.total) * 100) + "%";
+        textProcessComplete.text = (int)(((float)(sb.Length - 1) / Stage.total) * 100) + "%";
         yield return new WaitForSeconds(1f);
         if (rateStage == '3')
             Controller.main.SoundWin(true);
