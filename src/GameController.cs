@@ -930,7 +930,7 @@ public class GameController : MonoBehaviour
             move++;
         textMove.text = move.ToString();
 
-        RTBObject rtbBodyChildren;
+        RTBObject pathTile;
 
         //if it'll be up
         bool topOpen = false;
@@ -954,101 +954,101 @@ public class GameController : MonoBehaviour
             //checking lightBulbs and check all of these book
             for (byte j = 0; j < 4; j++)
             {
-                rtbBodyChildren = bulbs[i];
-                rtbBodyChildren.renderFinishLine.enabled = true;
-                bool t = false;
+                pathTile = bulbs[i];
+                pathTile.renderFinishLine.enabled = true;
+                bool joined = false;
                 switch (j)
                 {
                     case 0:
-                        //do t have prefab rtb in this space ,YES it has
-                        if (rtbBodyChildren.top)
+                        //is this side joined to the next tile
+                        if (pathTile.top)
                         {
-                            if (rtbBodyChildren.y + 1 < length && matrix[rtbBodyChildren.x, rtbBodyChildren.y + 1] && matrix[rtbBodyChildren.x, rtbBodyChildren.y + 1].bottom)
+                            if (pathTile.y + 1 < length && matrix[pathTile.x, pathTile.y + 1] && matrix[pathTile.x, pathTile.y + 1].bottom)
                             {
                                 bottomOpen = true;
                                 leftOpen = rightOpen = topOpen = false;
-                                t = true;
-                                rtbBodyChildren = matrix[rtbBodyChildren.x, rtbBodyChildren.y + 1];
+                                joined = true;
+                                pathTile = matrix[pathTile.x, pathTile.y + 1];
                             }
                             else {
-                                t = false;
+                                joined = false;
                             }
                         }
                         break;
                     case 1:
-                        //do t have prefab rtb in this space ,YES it has
-                        if (rtbBodyChildren.left)
+                        //is this side joined to the next tile
+                        if (pathTile.left)
                         {
-                            if (rtbBodyChildren.x + 1 < length && matrix[rtbBodyChildren.x + 1, rtbBodyChildren.y] && matrix[rtbBodyChildren.x + 1, rtbBodyChildren.y].right)
+                            if (pathTile.x + 1 < length && matrix[pathTile.x + 1, pathTile.y] && matrix[pathTile.x + 1, pathTile.y].right)
                             {
                                 rightOpen = true;
                                 topOpen = bottomOpen = leftOpen = false;
-                                t = true;
-                                rtbBodyChildren = matrix[rtbBodyChildren.x + 1, rtbBodyChildren.y];
+                                joined = true;
+                                pathTile = matrix[pathTile.x + 1, pathTile.y];
                             }
                             else {
-                                t = false;
+                                joined = false;
                             }
                         }
                         break;
                     case 2:
-                        //do t have prefab rtb in this space ,YES it has
-                        if (rtbBodyChildren.right)
+                        //is this side joined to the next tile
+                        if (pathTile.right)
                         {
-                            if (rtbBodyChildren.x - 1 >= 0 && matrix[rtbBodyChildren.x - 1, rtbBodyChildren.y] && matrix[rtbBodyChildren.x - 1, rtbBodyChildren.y].left)
+                            if (pathTile.x - 1 >= 0 && matrix[pathTile.x - 1, pathTile.y] && matrix[pathTile.x - 1, pathTile.y].left)
                             {
                                 leftOpen = true;
                                 topOpen = bottomOpen = rightOpen = false;
-                                t = true;
-                                rtbBodyChildren = matrix[rtbBodyChildren.x - 1, rtbBodyChildren.y];
+                                joined = true;
+                                pathTile = matrix[pathTile.x - 1, pathTile.y];
                             }
                             else {
-                                t = false;
+                                joined = false;
                             }
                         }
                         break;
                     case 3:
-                        //do t have prefab rtb in this space ,YES it has
-                        if (rtbBodyChildren.bottom)
+                        //is this side joined to the next tile
+                        if (pathTile.bottom)
                         {
-                            if (rtbBodyChildren.y - 1 >= 0 && matrix[rtbBodyChildren.x, rtbBodyChildren.y - 1] && matrix[rtbBodyChildren.x, rtbBodyChildren.y - 1].top)
+                            if (pathTile.y - 1 >= 0 && matrix[pathTile.x, pathTile.y - 1] && matrix[pathTile.x, pathTile.y - 1].top)
                             {
                                 topOpen = true;
                                 bottomOpen = leftOpen = rightOpen = false;
-                                t = true;
-                                rtbBodyChildren = matrix[rtbBodyChildren.x, rtbBodyChildren.y - 1];
+                                joined = true;
+                                pathTile = matrix[pathTile.x, pathTile.y - 1];
                             }
                             else {
-                                t = false;
+                                joined = false;
                             }
                         }
                         break;
                 }
-                while (t)
+                while (joined)
                 {
 
-                    if (rtbBodyChildren.batterry)
+                    if (pathTile.batterry)
                     {
                         connected = true;
-                        rtbBodyChildren.renderFinishLine.enabled = true;
+                        pathTile.renderFinishLine.enabled = true;
                         break;
                     }
 
                     //check has top which had not pass
-                    if (rtbBodyChildren.top && !topOpen)
+                    if (pathTile.top && !topOpen)
                     {
-                        if (!rtbBodyChildren.left || !rtbBodyChildren.right || (leftOpen && rtbBodyChildren.topLeft) || (rightOpen && !rtbBodyChildren.topLeft))
+                        if (!pathTile.left || !pathTile.right || (leftOpen && pathTile.topLeft) || (rightOpen && !pathTile.topLeft))
                         {
-                            rtbBodyChildren.renderFinishLine.enabled = true;
-                            if (rtbBodyChildren.y + 1 < length && matrix[rtbBodyChildren.x, rtbBodyChildren.y + 1] && matrix[rtbBodyChildren.x, rtbBodyChildren.y + 1].bottom)
+                            pathTile.renderFinishLine.enabled = true;
+                            if (pathTile.y + 1 < length && matrix[pathTile.x, pathTile.y + 1] && matrix[pathTile.x, pathTile.y + 1].bottom)
                             {
-                                if (matrix[rtbBodyChildren.x, rtbBodyChildren.y + 1].batterry)
+                                if (matrix[pathTile.x, pathTile.y + 1].batterry)
                                 {
                                     connected = true;
-                                    matrix[rtbBodyChildren.x, rtbBodyChildren.y + 1].renderFinishLine.enabled = true;
+                                    matrix[pathTile.x, pathTile.y + 1].renderFinishLine.enabled = true;
                                     break;
                                 }
-                                else if (matrix[rtbBodyChildren.x, rtbBodyChildren.y + 1] == bulbs[i])
+                                else if (matrix[pathTile.x, pathTile.y + 1] == bulbs[i])
                                 {
                                     connected = false;
                                     break;
@@ -1057,7 +1057,7 @@ public class GameController : MonoBehaviour
                                     topOpen = false;
                                     bottomOpen = true;
                                     rightOpen = leftOpen = false;
-                                    rtbBodyChildren = matrix[rtbBodyChildren.x, rtbBodyChildren.y + 1];
+                                    pathTile = matrix[pathTile.x, pathTile.y + 1];
 
                                     continue;
                                 }
@@ -1069,20 +1069,20 @@ public class GameController : MonoBehaviour
                         }
                     }
 
-                    if (rtbBodyChildren.left && !leftOpen)
+                    if (pathTile.left && !leftOpen)
                     {
-                        if (!rtbBodyChildren.top || !rtbBodyChildren.bottom || (topOpen && rtbBodyChildren.topLeft) || (bottomOpen && !rtbBodyChildren.topLeft))
+                        if (!pathTile.top || !pathTile.bottom || (topOpen && pathTile.topLeft) || (bottomOpen && !pathTile.topLeft))
                         {
-                            rtbBodyChildren.renderFinishLine.enabled = true;
-                            if (rtbBodyChildren.x + 1 < length && matrix[rtbBodyChildren.x + 1, rtbBodyChildren.y] && matrix[rtbBodyChildren.x + 1, rtbBodyChildren.y].right)
+                            pathTile.renderFinishLine.enabled = true;
+                            if (pathTile.x + 1 < length && matrix[pathTile.x + 1, pathTile.y] && matrix[pathTile.x + 1, pathTile.y].right)
                             {
-                                if (matrix[rtbBodyChildren.x + 1, rtbBodyChildren.y].batterry)
+                                if (matrix[pathTile.x + 1, pathTile.y].batterry)
                                 {
                                     connected = true;
-                                    matrix[rtbBodyChildren.x + 1, rtbBodyChildren.y].renderFinishLine.enabled = true;
+                                    matrix[pathTile.x + 1, pathTile.y].renderFinishLine.enabled = true;
                                     break;
                                 }
-                                else if (matrix[rtbBodyChildren.x + 1, rtbBodyChildren.y] == bulbs[i])
+                                else if (matrix[pathTile.x + 1, pathTile.y] == bulbs[i])
                                 {
                                     connected = false;
                                     break;
@@ -1094,7 +1094,7 @@ public class GameController : MonoBehaviour
                                     bottomOpen = false;
                                     topOpen = false;
 
-                                    rtbBodyChildren = matrix[rtbBodyChildren.x + 1, rtbBodyChildren.y];
+                                    pathTile = matrix[pathTile.x + 1, pathTile.y];
 
                                     continue;
                                 }
@@ -1106,20 +1106,20 @@ public class GameController : MonoBehaviour
                         }
                     }
 
-                    if (rtbBodyChildren.right && !rightOpen)
+                    if (pathTile.right && !rightOpen)
                     {
-                        if (!rtbBodyChildren.top || !rtbBodyChildren.bottom || (bottomOpen && rtbBodyChildren.topLeft) || (topOpen && !rtbBodyChildren.topLeft))
+                        if (!pathTile.top || !pathTile.bottom || (bottomOpen && pathTile.topLeft) || (topOpen && !pathTile.topLeft))
                         {
-                            rtbBodyChildren.renderFinishLine.enabled = true;
-                            if (rtbBodyChildren.x - 1 >= 0 && matrix[rtbBodyChildren.x - 1, rtbBodyChildren.y] && matrix[rtbBodyChildren.x - 1, rtbBodyChildren.y].left)
+                            pathTile.renderFinishLine.enabled = true;
+                            if (pathTile.x - 1 >= 0 && matrix[pathTile.x - 1, pathTile.y] && matrix[pathTile.x - 1, pathTile.y].left)
                             {
-                                if (matrix[rtbBodyChildren.x - 1, rtbBodyChildren.y].batterry)
+                                if (matrix[pathTile.x - 1, pathTile.y].batterry)
                                 {
                                     connected = true;
-                                    matrix[rtbBodyChildren.x - 1, rtbBodyChildren.y].renderFinishLine.enabled = true;
+                                    matrix[pathTile.x - 1, pathTile.y].renderFinishLine.enabled = true;
                                     break;
                                 }
-                                else if (matrix[rtbBodyChildren.x - 1, rtbBodyChildren.y] == bulbs[i])
+                                else if (matrix[pathTile.x - 1, pathTile.y] == bulbs[i])
                                 {
                                     connected = false;
                                     break;
@@ -1130,7 +1130,7 @@ public class GameController : MonoBehaviour
                                     bottomOpen = false;
                                     topOpen = false;
 
-                                    rtbBodyChildren = matrix[rtbBodyChildren.x - 1, rtbBodyChildren.y];
+                                    pathTile = matrix[pathTile.x - 1, pathTile.y];
 
                                     continue;
                                 }
@@ -1142,20 +1142,20 @@ public class GameController : MonoBehaviour
                         }
                     }
 
-                    if (rtbBodyChildren.bottom && !bottomOpen)
+                    if (pathTile.bottom && !bottomOpen)
                     {
-                        if (!rtbBodyChildren.left || !rtbBodyChildren.right || (rightOpen && rtbBodyChildren.topLeft) || (leftOpen && !rtbBodyChildren.topLeft))
+                        if (!pathTile.left || !pathTile.right || (rightOpen && pathTile.topLeft) || (leftOpen && !pathTile.topLeft))
                         {
-                            rtbBodyChildren.renderFinishLine.enabled = true;
-                            if (rtbBodyChildren.y - 1 >= 0 && matrix[rtbBodyChildren.x, rtbBodyChildren.y - 1] && matrix[rtbBodyChildren.x, rtbBodyChildren.y - 1].top)
+                            pathTile.renderFinishLine.enabled = true;
+                            if (pathTile.y - 1 >= 0 && matrix[pathTile.x, pathTile.y - 1] && matrix[pathTile.x, pathTile.y - 1].top)
                             {
-                                if (matrix[rtbBodyChildren.x, rtbBodyChildren.y - 1].batterry)
+                                if (matrix[pathTile.x, pathTile.y - 1].batterry)
                                 {
                                     connected = true;
-                                    matrix[rtbBodyChildren.x, rtbBodyChildren.y - 1].renderFinishLine.enabled = true;
+                                    matrix[pathTile.x, pathTile.y - 1].renderFinishLine.enabled = true;
                                     break;
                                 }
-                                else if (matrix[rtbBodyChildren.x, rtbBodyChildren.y - 1] == bulbs[i])
+                                else if (matrix[pathTile.x, pathTile.y - 1] == bulbs[i])
                                 {
                                     connected = false;
                                     break;
@@ -1168,7 +1168,7 @@ public class GameController : MonoBehaviour
 
                                     topOpen = true;
 
-                                    rtbBodyChildren = matrix[rtbBodyChildren.x, rtbBodyChildren.y - 1];
+                                    pathTile = matrix[pathTile.x, pathTile.y - 1];
 
                                     continue;
                                 }
@@ -1180,10 +1180,10 @@ public class GameController : MonoBehaviour
                         }
                     }
 
-                    if (rtbBodyChildren.batterry)
+                    if (pathTile.batterry)
                     {
                         connected = true;
-                        rtbBodyChildren.renderFinishLine.enabled = true;
+                        pathTile.renderFinishLine.enabled = true;
                         break;
                     }
                     else {
@@ -1192,7 +1192,7 @@ public class GameController : MonoBehaviour
                     }
                 }
 
-                if (t && connected && !passed)
+                if (joined && connected && !passed)
                 {
                     //passed is a variable check if it's have already pass and number pass just one too
                     //because one object light bull just only have one start
@@ -1214,23 +1214,23 @@ public class GameController : MonoBehaviour
             }
         }
         //check have any light bookd truly up
-        bool conclude = true;
-        bool likeIsOnAsDown = false;
+        bool allAreOn = true;
+        bool anyIsOn = false;
         foreach (bool b in bulbsIsOn)
         {
             if (b)
-                likeIsOnAsDown = true;
+                anyIsOn = true;
             else
-                conclude = false;
+                allAreOn = false;
         }
 
-        if (conclude)
+        if (allAreOn)
         {
             Controller.main.SoundFinish();
             StartCoroutine(Finish());
         }
         else {
-            if (likeIsOnAsDown)
+            if (anyIsOn)
             {
                 Controller.main.SoundLose();
                 popupFail.SetActive(true);
