@@ -794,7 +794,7 @@ public class GameController : MonoBehaviour
 
         byte lightBulbQuantity = 0;
         bulbs = new RTBObject[10];
-        float f = 2.5f - distance / 2f;
+        float cornerOffset = 2.5f - distance / 2f;
 
         int total = 0;
         for (byte i = 0; i < length; i++)
@@ -833,10 +833,10 @@ public class GameController : MonoBehaviour
                 {
                     if (count == total - 1)
                     {
-                        matrix[x, y].StartCoroutine(matrix[x, y].EffectAppear(new Vector3(x * distance - f, y * distance - f, count), scale, 0.1f * count++, true));
+                        matrix[x, y].StartCoroutine(matrix[x, y].EffectAppear(new Vector3(x * distance - cornerOffset, y * distance - cornerOffset, count), scale, 0.1f * count++, true));
                     }
                     else {
-                        matrix[x, y].StartCoroutine(matrix[x, y].EffectAppear(new Vector3(x * distance - f, y * distance - f, count), scale, 0.1f * count++, false));
+                        matrix[x, y].StartCoroutine(matrix[x, y].EffectAppear(new Vector3(x * distance - cornerOffset, y * distance - cornerOffset, count), scale, 0.1f * count++, false));
                     }
                 }
             }
@@ -860,7 +860,7 @@ public class GameController : MonoBehaviour
 
                 if (!map.spaceR[i, j])
                 {
-                    obj = Instantiate(hintPrefab, new Vector2(i * distance - f, j * distance - f), Quaternion.Euler(Vector3.zero));
+                    obj = Instantiate(hintPrefab, new Vector2(i * distance - cornerOffset, j * distance - cornerOffset), Quaternion.Euler(Vector3.zero));
                     obj.transform.localScale = new Vector2(scale, scale);
                     SpriteRenderer render = obj.GetComponent<SpriteRenderer>();
                     if (map.topR[i, j] && map.leftR[i, j] && !map.rightR[i, j] && !map.bottomR[i, j])
