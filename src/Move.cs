@@ -12,11 +12,11 @@ public class Move
 
 	public Move back;
 
-	public Move(RTBObject moveObject, bool isX, bool isUper)
+	public Move(RTBObject moveObject, bool isX, bool isUpper)
 	{
 		this.moveObject = moveObject;
 		this.isX = isX;
-		isUpper = isUper;
+		this.isUpper = isUpper;
 	}
 
 	public Move MoveBack()
@@ -24,16 +24,16 @@ public class Move
 		return back;
 	}
 
-	public Move Moving(RTBObject moveObject, bool isX, bool isUper)
+	public Move Moving(RTBObject moveObject, bool isX, bool isUpper)
 	{
-		Move move = new Move(moveObject, isX, isUper);
+		Move move = new Move(moveObject, isX, isUpper);
 		move.back = this;
 		return move;
 	}
 
-	public static implicit operator bool(Move exits)
+	public static implicit operator bool(Move move)
 	{
-		if (exits == null)
+		if (move == null)
 		{
 			return false;
 		}
