@@ -24,15 +24,15 @@ public class StageController : MonoBehaviour {
         numberStage.text = (data.Length - 1) + "/" + Stage.total;
         i = 0;
         while (i < stages.Length) {
-            GameObject gameObject;
+            GameObject stageObject;
             if (data.Length <= i) {/* if the stage is lock*/
-                gameObject = Instantiate(lockStagePrefab, transform);
-                stages[i] = gameObject.GetComponent<Stage>();
+                stageObject = Instantiate(lockStagePrefab, transform);
+                stages[i] = stageObject.GetComponent<Stage>();
                 stages[i].OnStart(i, ' ');
             }
             else {/* if the stage isn't lock*/
-                gameObject = Instantiate(stagePrefab, transform);
-                stages[i] = gameObject.GetComponent<Stage>();
+                stageObject = Instantiate(stagePrefab, transform);
+                stages[i] = stageObject.GetComponent<Stage>();
                 stages[i].OnStart(i, data[i]);
             }
             switch (i % 5) {
@@ -57,7 +57,7 @@ public class StageController : MonoBehaviour {
                         break;
                 }
             }
-            stages[i].transform.localPosition = new Vector2(position.x, 260 - (((int)i / 5) * 160));
+            stages[i].transform.localPosition = new Vector2(position.x, 260 - ((i / 5) * 160));
             i++;
         }
         i = 0;
