@@ -7,7 +7,7 @@ public class ShopSlider : MonoBehaviour {
     private         float           currentWithRootPositionY;
     Vector2         position;
     Vector2         scale;
-    float           sf;
+    float           roomToTop;
     public  static  bool            onMove;/* detect if the ShopSlider is slide (true) or not (false)*/
     void Start () {
         currentWithRootPositionY = transform.localPosition.y;
@@ -26,9 +26,9 @@ public class ShopSlider : MonoBehaviour {
             transform.localPosition = position;
         }
         else {
-            sf = 510.9649f - position.y;
-            if (sf > 0) {
-                scale.y = sf / 339.83f;
+            roomToTop = 510.9649f - position.y;
+            if (roomToTop > 0) {
+                scale.y = roomToTop / 339.83f;
                 transform.localScale = scale;
             }
             else {

@@ -13,7 +13,7 @@ public class Slider : MonoBehaviour
 
 	private Vector2 scale;
 
-	private float sf;
+	private float roomToTop;
 
 	public static bool onMove;
 
@@ -39,10 +39,10 @@ public class Slider : MonoBehaviour
 			transform.localPosition = position;
 			return;
 		}
-		sf = 476f - position.y;
-		if (sf > 0f)
+		roomToTop = 476f - position.y;
+		if (roomToTop > 0f)
 		{
-			scale.y = sf / 192f;
+			scale.y = roomToTop / 192f;
 			transform.localScale = scale;
 		}
 		else

@@ -7,7 +7,7 @@ public class StageSlider : MonoBehaviour {
     private         float           currentWithRootPositionY;
     Vector2         position;
     Vector2         scale;
-    float           sf;
+    float           roomToTop;
     public  static  bool            onMove;/* detect if the StageSlider is slide (true) or not (false)*/
     void Start () {
         currentWithRootPositionY = transform.localPosition.y;
@@ -26,9 +26,9 @@ public class StageSlider : MonoBehaviour {
             transform.localPosition = position;
         }
         else {
-            sf = 401 - position.y;
-            if(sf > 0) {
-                scale.y = sf / 141f;
+            roomToTop = 401 - position.y;
+            if(roomToTop > 0) {
+                scale.y = roomToTop / 141f;
                 transform.localScale = scale;
             }
             else {
