@@ -1,4 +1,4 @@
-// One test for each job of ../shared/JOBS.md, played through the player as a person plays.
+// One test for each thing the game offers a player, played through the player as a person plays.
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Purchasing;
